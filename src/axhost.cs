@@ -72,8 +72,7 @@ namespace AxGETWORDLib
             {
                 throw new AxHost.InvalidActiveXStateException("EnableCursorCapture", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            bool r = ocx.EnableCursorCapture(bEnable);
-            return r;
+            return ocx.EnableCursorCapture(bEnable);
         }
 
         public virtual bool EnableHotkeyCapture(bool bEnable, int fsModifiers, int vKey)
@@ -82,8 +81,7 @@ namespace AxGETWORDLib
             {
                 throw new AxHost.InvalidActiveXStateException("EnableHotkeyCapture", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            bool r = ocx.EnableHotkeyCapture(bEnable, fsModifiers, vKey);
-            return r;
+            return ocx.EnableHotkeyCapture(bEnable, fsModifiers, vKey);
         }
 
         /// <summary>
@@ -96,8 +94,7 @@ namespace AxGETWORDLib
             {
                 throw new AxHost.InvalidActiveXStateException("GetString", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            bool r = ocx.GetString(x, y, ref pstrOut, ref pCursorPos);
-            return r;
+            return ocx.GetString(x, y, ref pstrOut, ref pCursorPos);
         }
 
         public virtual bool FreeString(ref string pstr)
@@ -106,8 +103,7 @@ namespace AxGETWORDLib
             {
                 throw new AxHost.InvalidActiveXStateException("FreeString", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            bool r = ocx.FreeString(ref pstr);
-            return r;
+            return ocx.FreeString(ref pstr);
         }
 
         /// <summary>
@@ -119,8 +115,7 @@ namespace AxGETWORDLib
             {
                 throw new AxHost.InvalidActiveXStateException("GetRectString", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            bool r = ocx.GetRectString(hWnd, left, top, right, bottom, ref pstrOut);
-            return r;
+            return ocx.GetRectString(hWnd, left, top, right, bottom, ref pstrOut);
         }
 
         /// <summary>
@@ -132,8 +127,7 @@ namespace AxGETWORDLib
             {
                 throw new AxHost.InvalidActiveXStateException("GetRectStringPairs", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int r = ocx.GetRectStringPairs(hWnd, left, top, right, bottom, ref pstrOut, ref uRectList);
-            return r;
+            return ocx.GetRectStringPairs(hWnd, left, top, right, bottom, ref pstrOut, ref uRectList);
         }
 
         public virtual bool FreePairs(ref string pstr, ref string pRectList)
@@ -142,8 +136,7 @@ namespace AxGETWORDLib
             {
                 throw new AxHost.InvalidActiveXStateException("FreePairs", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            bool r = ocx.FreePairs(ref pstr, ref pRectList);
-            return r;
+            return ocx.FreePairs(ref pstr, ref pRectList);
         }
 
         /// <summary>
@@ -156,8 +149,7 @@ namespace AxGETWORDLib
             {
                 throw new AxHost.InvalidActiveXStateException("GetPairItem", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            bool r = ocx.GetPairItem(totalCount, ref pstrOut, ref uRectList, index, ref substr, ref substrLen, ref substrLeft, ref substrTop, ref substrRight, ref substrBottom);
-            return r;
+            return ocx.GetPairItem(totalCount, ref pstrOut, ref uRectList, index, ref substr, ref substrLen, ref substrLeft, ref substrTop, ref substrRight, ref substrBottom);
         }
 
         public virtual bool GetHighlightText(int hWnd, ref string text)
@@ -166,8 +158,7 @@ namespace AxGETWORDLib
             {
                 throw new AxHost.InvalidActiveXStateException("GetHighlightText", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            bool r = ocx.GetHighlightText(hWnd, ref text);
-            return r;
+            return ocx.GetHighlightText(hWnd, ref text);
         }
 
         public virtual bool EnableHighlightCapture(bool bEnable)
@@ -176,8 +167,7 @@ namespace AxGETWORDLib
             {
                 throw new AxHost.InvalidActiveXStateException("EnableHighlightCapture", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            bool r = ocx.EnableHighlightCapture(bEnable);
-            return r;
+            return ocx.EnableHighlightCapture(bEnable);
         }
 
         public virtual bool GetParagraph(int x, int y, ref string pstrOut, ref int pCursorPos, ref int pRectLeft, ref int pRectTop, ref int pRectRight, ref int pRectBottom)
@@ -186,8 +176,7 @@ namespace AxGETWORDLib
             {
                 throw new AxHost.InvalidActiveXStateException("GetParagraph", AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            bool r = ocx.GetParagraph(x, y, ref pstrOut, ref pCursorPos, ref pRectLeft, ref pRectTop, ref pRectRight, ref pRectBottom);
-            return r;
+            return ocx.GetParagraph(x, y, ref pstrOut, ref pCursorPos, ref pRectLeft, ref pRectTop, ref pRectRight, ref pRectBottom);
         }
 
         public virtual void AboutBox()
